@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class RecursosPlayer : MonoBehaviour
+{
+    /// <summary>
+    /// Counts of the player's resources.
+    /// </summary>
+    public int madeira, pedra, carne;
+}
