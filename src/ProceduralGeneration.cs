@@ -353,13 +353,13 @@ public class ProceduralGeneration : MonoBehaviour
 
                 }else if(v.y > n.y)
                 {
-                    dictRooms[v].doorsGridMap[v][(int)ROOMDIRECTION.UP] = (dictRooms[v] != dictRooms[n]);
-                    dictRooms[n].doorsGridMap[n][(int)ROOMDIRECTION.DOWN] = (dictRooms[v] != dictRooms[n]);
+                    dictRooms[v].doorsGridMap[v][(int)ROOMDIRECTION.DOWN] = (dictRooms[v] != dictRooms[n]);
+                    dictRooms[n].doorsGridMap[n][(int)ROOMDIRECTION.UP] = (dictRooms[v] != dictRooms[n]);
                 }
                 else if(v.y < n.y)
                 {
-                    dictRooms[v].doorsGridMap[v][(int)ROOMDIRECTION.DOWN] = (dictRooms[v] != dictRooms[n]);
-                    dictRooms[n].doorsGridMap[n][(int)ROOMDIRECTION.UP] = (dictRooms[v] != dictRooms[n]);
+                    dictRooms[v].doorsGridMap[v][(int)ROOMDIRECTION.UP] = (dictRooms[v] != dictRooms[n]);
+                    dictRooms[n].doorsGridMap[n][(int)ROOMDIRECTION.DOWN] = (dictRooms[v] != dictRooms[n]);
                 }
 
                 DFSUtil(n, visited, dict);
