@@ -42,16 +42,15 @@ namespace UnityEngine
         /// </summary>
         public static void Frame()
         {
-            List<MonoBehaviour> fresh;
-            while ((fresh = Behaviours().Where(behaviour => !behaviour.started).ToList()).Count > 0)
+            List<MonoBehaviour> running;
+            while ((running = Behaviours().ToList()).Any(behaviour => !behaviour.started))
             {
-                foreach (MonoBehaviour behaviour in fresh)
+                foreach (MonoBehaviour behaviour in running.Where(behaviour => !behaviour.started))
                 {
                     behaviour.started = true;
                     Run(behaviour, "Start");
                 }
             }
-            List<MonoBehaviour> running = Behaviours().ToList();
             running.ForEach(behaviour => Run(behaviour, "FixedUpdate"));
             foreach (Rigidbody2D body in Scene().Select(gameObject => gameObject.GetComponent<Rigidbody2D>()).Where(body => body != null))
             {
