@@ -227,9 +227,8 @@ public class Player : MonoBehaviour
 #endregion
     private void FixedUpdate()
     {
-        // Movement stops after death but not after a win; CheckDeath then zeroes velocity each
-        // frame instead.
-        if(!morreu)
+        // Movement stops after death or a win.
+        if(!morreu && !ganhou)
             MovementPhysics();
     }
     #region MOVEMENT

@@ -42,7 +42,7 @@ public class ProceduralGeneration : MonoBehaviour
         praias = new List<Room>();
         coordBosses = new List<Vector2Int>();
 
-        var time = Time.time;
+        var time = Time.realtimeSinceStartup;
 
         // Order matters: doors must exist before types (dead ends are found by door count), and
         // types before enemies and drawing.
@@ -53,7 +53,7 @@ public class ProceduralGeneration : MonoBehaviour
         DrawMap();
         DrawMiniMap();
 
-        print(Time.time - time);
+        print(Time.realtimeSinceStartup - time);
 
     }
     private void SetRoomEnemies()

@@ -48,8 +48,8 @@ public class RoomObject : MonoBehaviour
     }
     void Start()
     {
-        // Same array instance as doorActive, not a copy.
-        doorActivePrev = doorActive;
+        // A copy of the doors as generated, restored when the boss is destroyed.
+        doorActivePrev = (bool[])doorActive.Clone();
         for(int i = 0; i < Door.Length; i++)
         {           
                 
@@ -85,7 +85,7 @@ public class RoomObject : MonoBehaviour
         {
 
             // While the boss lives and the player is in this room in a boss fight, every door
-            // locks; once it is destroyed, all four open, even ones that were walls.
+            // locks; once it is destroyed, the doors it had open again.
             if ((player.mapCoord == coordinateMap && player.boss))
             {
 
@@ -112,7 +112,7 @@ public class RoomObject : MonoBehaviour
                 {
                     for (int i = 0; i < doorActive.Length; i++)
                     {
-                        doorActive[i] = true;
+                        doorActive[i] = doorActivePrev[i];
                     }
 
                     for (int i = 0; i < Door.Length; i++)

@@ -90,14 +90,15 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
-    public void Boss_room_locks_its_doors_during_the_fight_and_opens_all_after()
+    public void Boss_room_locks_its_doors_during_the_fight_and_opens_its_own_after()
     {
         RoomObject room = All<RoomObject>().First(r => r.enemy_type == MAP_ENEMY_TYPE.BOSS);
+        bool[] doors = (bool[])room.doorActive.Clone();
         MoveTo(room.coordinateMap);
         Run("exit Boss");
         Assert.All(Enumerable.Range(0, 4), i => Assert.True(Door(room, i).enabled));
         Run("destroy " + room.bossAlive.name);
-        Assert.All(Enumerable.Range(0, 4), i => Assert.False(Door(room, i).enabled || room.transform.GetChild(i).GetChild(0).GetComponent<SpriteRenderer>().enabled));
+        Assert.All(Enumerable.Range(0, 4), i => Assert.Equal(doors[i], !Door(room, i).enabled && !room.transform.GetChild(i).GetChild(0).GetComponent<SpriteRenderer>().enabled));
     }
 
     [Fact]

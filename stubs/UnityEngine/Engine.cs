@@ -76,13 +76,17 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Frame time: every frame and physics step lasts 0.02 s.
+    /// Frame time: every frame and physics step lasts 0.02 s; real time runs from the first call.
     /// </summary>
     public static class Time
     {
+        static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+
         public static float deltaTime => 0.02f;
 
         public static float time { get; internal set; }
+
+        public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
     }
 
     /// <summary>
