@@ -14,7 +14,7 @@ public class PanelRecursos : MonoBehaviour
     public bool onHit;
     private float cdKnockback = 2f;
     private float timeKnockback;
-    private float time2;
+    private float timeOnHit;
     void Start()
     {
         player = GameObject.Find("Player").GetComponent<RecursosPlayer>();
@@ -30,11 +30,11 @@ public class PanelRecursos : MonoBehaviour
         // Player sets onHit on a failed upgrade; it clears here after 2 seconds.
         if(onHit)
         {
-            time2+= Time.deltaTime;
-            if(time2 >= cdKnockback)
+            timeOnHit+= Time.deltaTime;
+            if(timeOnHit >= cdKnockback)
             {
                 onHit = false;
-                time2 = 0;
+                timeOnHit = 0;
             }
         }
         UpdateTexts();
