@@ -34,7 +34,7 @@ public class MiniMapTest : MonoBehaviour
         {
             // Shifts anchors by world position per 160 by 90 units, one screen width per anchor
             // unit; x = 80 moves anchors left by 0.5. The 1 unit y offset is removed first.
-            Vector2 playerP = (Vector2)(player.transform.position - new Vector3(0, 1, 0));
+            Vector2 playerP = player.transform.position - new Vector3(0, 1, 0);
             playerP.x *= 1f / 160;
             playerP.y *= 1f / 90;
             rts[i].anchorMin = anchorMinsInit[i] - playerP;

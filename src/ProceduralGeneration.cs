@@ -111,7 +111,7 @@ public class ProceduralGeneration : MonoBehaviour
         {
             for (int i = 0; i < room.gridPos.Length; i++)
             {
-                Vector2 pos = (Vector2)room.gridPos[i];
+                Vector2 pos = room.gridPos[i];
 
                 // Each grid cell is 0.4 of the minimap cell's anchor size, and the 0.30 to 0.70
                 // anchors give a 0.4-wide box, so neighbouring cells touch edge to edge.
@@ -178,8 +178,6 @@ public class ProceduralGeneration : MonoBehaviour
             }
         }
         listRoomsAux.Shuffle();
-
-        int roomsRandom = listRoomsAux.Count;
 
         int indexRoom= 0;
 
@@ -480,9 +478,7 @@ public class ProceduralGeneration : MonoBehaviour
                 x = positive ? x += 1 : x -= 1;
             }
 
-            Vector2Int pos = new Vector2Int(x, y);
-
-            ret[0] = pos;
+            ret[0] = new Vector2Int(x, y);
 
         } while (takenPositions.Contains(ret[0]));
 
@@ -536,9 +532,7 @@ public class ProceduralGeneration : MonoBehaviour
                 x = positive ? x += 1 : x -= 1;
             }
 
-            Vector2Int pos = new Vector2Int(x, y);
-
-            ret[0] = pos;
+            ret[0] = new Vector2Int(x, y);
 
         } while (takenPositions.Contains(ret[0]));
 

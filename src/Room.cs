@@ -33,8 +33,7 @@ public class Room
         foreach (Vector2Int position in gridPos)
         {
             // Door flags in ROOMDIRECTION index order; all start closed until the DFS opens them.
-            bool[] b = new bool[] { false, false, false, false };
-            doorsGridMap[position] = b;
+            doorsGridMap[position] = new bool[] { false, false, false, false };
         }
     }
 }
