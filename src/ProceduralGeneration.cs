@@ -207,21 +207,21 @@ public class ProceduralGeneration : MonoBehaviour
         }
 
         List<int> numberPraias = Enumerable.Range(0, praias.Count).ToList();
-        List<int> numberBosses = new List<int>();
+        List<int> indexBosses = new List<int>();
 
         // Needs at least 4 dead ends; with fewer, Random.Range(0, 0) returns 0 and indexing the
         // empty list throws.
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < numberBosses; i++)
         {
             int index = numberPraias[UnityEngine.Random.Range(0, numberPraias.Count)];
 
-            numberBosses.Add(index);
+            indexBosses.Add(index);
 
             numberPraias.Remove(index);
         }
         
         int cont = 0;
-        foreach(int index in numberBosses)
+        foreach(int index in indexBosses)
         {
             praias[index].type_enemy = MAP_ENEMY_TYPE.BOSS;
             // index selects the boss prefab in RoomObject, so bosses get 0 to 3 in pick order.
